@@ -220,8 +220,8 @@ public class Manager : MonoBehaviour
     private void calculateBlink()
     {
         float currTime = Time.time;
-        // The blink runs for blinkDuration from blinkStartedAt; outside that window only the flag
-        // is cleared.
+        // The blink runs for blinkDuration from blinkStartedAt; once it has ended, the overlay is
+        // cleared, the swap is done if no frame reached the midpoint, and the flag is cleared.
         if (isBlinking && ((currTime - blinkStartedAt) < blinkDuration))
         {
             float cyclePercent = (currTime - blinkStartedAt) / blinkDuration;
@@ -243,6 +243,16 @@ public class Manager : MonoBehaviour
         }
         else
         {
+            if (isBlinking)
+            {
+                if (!texturesUpdated)
+                {
+                    texturesUpdated = true;
+                    updateTextures();
+                }
+                gameObject.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color =
+                    new Color(0, 0, 0, 0);
+            }
             isBlinking = false;
         }
     }

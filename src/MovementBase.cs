@@ -27,11 +27,11 @@ public class MovementBase : MonoBehaviour
         // Finds how far along the path the object was placed, so it starts there instead of
         // jumping to startPosition. A span under 0.1 on one axis means the path runs along the
         // other.
-        if (endPosition.x - startPosition.x < 0.1)
+        if (Mathf.Abs(endPosition.x - startPosition.x) < 0.1)
         {
             initialPercent = (gameObject.transform.position.y - startPosition.y) / (endPosition.y - startPosition.y);
         }
-        else if (endPosition.y - startPosition.y < 0.1)
+        else if (Mathf.Abs(endPosition.y - startPosition.y) < 0.1)
         {
             initialPercent = (gameObject.transform.position.x - startPosition.x) / (endPosition.x - startPosition.x);
         }

@@ -92,11 +92,11 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Physics step first checks the respawn grow-in; while it runs, horizontal speed is zeroed but
-    /// gravity still applies, so the player can fall while appearing.
+    /// Physics step first checks the respawn grow-in; while it runs or the player is dead,
+    /// horizontal speed is zeroed but gravity still applies, so the player can fall while appearing.
     /// </summary>
     void FixedUpdate() {
-        pauseMovement = recalculateSelfSize();
+        pauseMovement = recalculateSelfSize() || isDead;
         if (pauseMovement) {
             rigidbody.velocity = new Vector2(0f, rigidbody.velocity.y);
             return;
@@ -174,7 +174,7 @@ public class PlayerController : MonoBehaviour
         }
 
         // stop jumping if key is released
-        if (Input.GetKeyUp(KeyCode.UpArrow) || Input.GetKeyUp("w")) {
+        if (!Input.GetKey(KeyCode.UpArrow) && !Input.GetKey("w")) {
             isJumping = false;
         }
 

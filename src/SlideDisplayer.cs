@@ -29,8 +29,8 @@ public class SlideDisplayer : MonoBehaviour
         gameObject.transform.GetChild(drawerIdx).GetComponent<SpriteRenderer>().sprite = images[spriteIdx];
     }
     private void SetAlpha(int drawerIdx, float alpha) {
-        // Color takes 0 to 1 values, so 255 is clamped to full white; only alpha changes.
-        gameObject.transform.GetChild(drawerIdx).GetComponent<SpriteRenderer>().color = new Color(255f, 255f, 255f, alpha);
+        // Color takes 0 to 1 values, so full white shows the image unchanged; only alpha changes.
+        gameObject.transform.GetChild(drawerIdx).GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, alpha);
     }
 
     /// <summary>

@@ -83,6 +83,8 @@ public class JobTests
             (SpriteOf("Player"), SpriteOf("FrameLeft"), SpriteOf("Card2"), SpriteOf("Background")));
         Frames(7);
         Assert.True(rising < peak && Alpha("Overlay") < peak && peak > 0.95f);
+        Frames(3);
+        Assert.Equal(0, Alpha("Overlay"));
     }
 
     [Fact]
@@ -208,6 +210,7 @@ public class JobTests
     {
         RunTo(1.3f);
         Assert.InRange(Alpha("IntroSlide1"), 0.4f, 0.8f);
+        Assert.Equal(1, Get("IntroSlide1").GetComponent<SpriteRenderer>().color.r);
         RunTo(1.6f);
         Assert.Equal(("intro1", 1f, "intro2"), (SpriteOf("IntroSlide0"), Alpha("IntroSlide0"), SpriteOf("IntroSlide1")));
         RunTo(3.2f);

@@ -43,6 +43,12 @@ public class RuleTests
         Player.position = new Vector3(0, 0);
         Frames(2);
         Assert.Equal(12, Body.velocity.y);
+
+        // The key was let go before that jump, so a later press in the air gives no boost.
+        Body.velocity = new Vector2(0, 0);
+        Player.position = new Vector3(0, 3);
+        Engine.Frame(KeyCode.UpArrow);
+        Assert.Equal(0, Body.velocity.y);
     }
 
     [Fact]
