@@ -50,7 +50,7 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Abs(float f) => f < 0 ? -f : f;
+        public static float Abs(float f) => Math.Abs(f);
         // As in the engine, a NaN argument loses to the other one.
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
