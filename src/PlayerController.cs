@@ -327,7 +327,7 @@ public class PlayerController : MonoBehaviour
             gameObject.transform.position = shrinkingEndPos;
             return;
         }
-        gameObject.transform.localScale = new UnityEngine.Vector3(
+        gameObject.transform.localScale = new Vector3(
             1f - factor,
             1f - factor
         );
@@ -339,8 +339,8 @@ public class PlayerController : MonoBehaviour
             factor
         );
         gameObject.transform.eulerAngles = Vector3.Lerp(
-            new UnityEngine.Vector3(0.05f, 0.05f, 0.05f),
-            new UnityEngine.Vector3(0f, 0f, 70f),
+            new Vector3(0.05f, 0.05f, 0.05f),
+            new Vector3(0f, 0f, 70f),
             factor
         );
     }
