@@ -302,7 +302,7 @@ public class PlayerController : MonoBehaviour
 
         // The exit needs exactly five cards and is used only once, since isExiting blocks repeats.
         if (other.tag == "Exit" && (!isExiting && gameManager.GetComponent<Manager>().cardsCollected == 5) ) {
-            GameObject.FindGameObjectWithTag("OutroDisplayer").gameObject.GetComponent<SlideDisplayer>().Init(false);
+            GameObject.FindGameObjectWithTag("OutroDisplayer").GetComponent<SlideDisplayer>().Init(false);
             isExiting = true;
             shrink(gameObject.transform.position, other.transform.position);
         }
