@@ -84,11 +84,9 @@ public class Manager : MonoBehaviour
         // Group i is visible only once more than i cards are collected, and every visible group
         // uses sprite cardsCollected - 1. E.g. with 3 cards, groups 0-2 use sprite 2 and groups
         // 3-4 get no sprite.
-        var cLvl = cardsCollected;
-
-        if (cLvl > groupIdx)
+        if (cardsCollected > groupIdx)
         {
-            obj.GetComponent<SpriteRenderer>().sprite = sprites[Mathf.Max(cLvl - 1, 0)];
+            obj.GetComponent<SpriteRenderer>().sprite = sprites[Mathf.Max(cardsCollected - 1, 0)];
         }
         else
         {
