@@ -108,7 +108,7 @@ public class Manager : MonoBehaviour
         string[] groupTags = new string[5] { "Group1", "Group2", "Group3", "Group4", "Group5" };
         var cLvl = cardsCollected;
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < groupTags.Length; i++)
         {
             var group = GameObject.FindGameObjectWithTag(groupTags[i]);
             for (int j = 0; j < group.transform.childCount; ++j)
