@@ -33,8 +33,8 @@ namespace UnityEngine
         static bool Touches(Collider2D box, Vector2 point, float radius)
         {
             Vector2 centre = box.transform.position;
-            float dx = Mathf.Max(System.Math.Abs(point.x - centre.x) - box.size.x / 2, 0f);
-            float dy = Mathf.Max(System.Math.Abs(point.y - centre.y) - box.size.y / 2, 0f);
+            float dx = Mathf.Max(Mathf.Abs(point.x - centre.x) - box.size.x / 2, 0f);
+            float dy = Mathf.Max(Mathf.Abs(point.y - centre.y) - box.size.y / 2, 0f);
             return dx * dx + dy * dy <= radius * radius;
         }
     }

@@ -13,7 +13,7 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => (Vector2)Vector3.Lerp(a, b, t);
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => Vector3.Lerp(a, b, t);
 
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
